@@ -17,7 +17,7 @@ public class Firewall
     string ConnStr = "Provider=Microsoft.Jet.OLEDB.4.0" + ";Data Source='" + HttpContext.Current.Server.MapPath("/Firewall/Firewall.mdb") + "'" + ";Jet OLEDB:Database Password=YOUR_DB_PASSWORD;";
     public string Zemlja = string.Empty;
     public string IPAddr = string.Empty;
-    public string Provera = string.Empty;
+    public string Provera = "false";
 
     public Firewall()
     {
@@ -230,7 +230,7 @@ public class Firewall
                     if (IPAddr == null) { IPAddr = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"]; }
                     if (IPAddr != null && IPAddr.Length != 0)
                     {
-                        PronadjiZemlju(Zemlja);
+                        PronadjiZemlju(IPAddr);
                         try
                         {
                             OleDbConnection conn2 = new OleDbConnection(ConnStr);

@@ -22,7 +22,7 @@ public partial class Firewall_IPBlocker : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (Session["sess_var"] != (object)"SESSION_TOKEN_PLACEHOLDER")
+        if (Session["sess_var"] != "5d3h9t8a3q7p9b6a1y9z4w6q3s")
         {
             Page.Response.Redirect("Default.aspx");
         }

@@ -46,7 +46,8 @@
                         Last Visit</td>
                     <td style="width: 100px">
                         <asp:TextBox ID="TextBox2" runat="server" 
-                            style="font-weight: 700; font-size: 11px; background-color: #FFFFFF; border: 1px solid #4682B4; color: #4682B4;" ReadOnly="True"></asp:TextBox></td>
+                            style="font-weight: 700; font-size: 11px; background-color: #FFFFFF; border: 1px solid #4682B4; color: #4682B4;" ReadOnly="True" 
+                            Text='<%# Eval("Vreme") %>'></asp:TextBox></td>
                 </tr>
                 <tr>
                     <td style="width: 100px; height: 20px">
