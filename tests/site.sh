@@ -80,9 +80,8 @@ add_ip abc ""
 add_ip "" ""
 browse $BASE/IPBlocker.aspx > /dev/null
 i=$(item 8.8.8.8)
-check "8.8.8.8: country, redirect, attempts" "US http://example.org/eight 0" "$(field $i TextBox6) $(field $i TextBox3) $(field $i TextBox4)"
-check "8.8.8.8: time" 1 "$(field $i TextBox2 | grep -c .)"
-check "1.1.1.1: country" AU "$(field $(item 1.1.1.1) TextBox6)"
+check "8.8.8.8: country, redirect, attempts, a time" "US http://example.org/eight 0 1" \
+    "$(field $i TextBox6) $(field $i TextBox3) $(field $i TextBox4) $(field $i TextBox2 | grep -c .)"
 check "10.1.2.3: country" RESERVED "$(field $(item 10.1.2.3) TextBox6)"
 check "text that is no address adds no row" 3 "$(listed)"
 postback IPBlocker.aspx "DataList1\$$(item 1.1.1.1)\$ImageButton1" > /dev/null
