@@ -72,21 +72,25 @@ check "signed out" 0 "$(signed_in)"
 echo "# IP Blocker"
 check "not signed in, IPBlocker.aspx sends to Default.aspx" "$HOME_PAGE" "$(browse $BASE/IPBlocker.aspx)"
 login boss s3cret > /dev/null
-add_ip() { browse $BASE/IPBlocker.aspx > /dev/null; postback IPBlocker.aspx ImageButton3 "TextBox1=$1" "TextBox5=$2" > /dev/null; }
-add_ip 8.8.8.8 http://example.org/eight
-add_ip 1.1.1.1 ""
-add_ip 10.1.2.3 ""
-add_ip abc ""
-add_ip "" ""
+add_ip() { browse $BASE/IPBlocker.aspx > /dev/null; postback IPBlocker.aspx ImageButton3 "TextBox1=$1" "TextBox5=$2"; }
+add_ip 8.8.8.8 http://example.org/eight > /dev/null
+add_ip 1.1.1.1 "" > /dev/null
+add_ip 10.1.2.3 "" > /dev/null
+add_ip 5.249.170.1 "" > /dev/null
+add_ip abc "" > /dev/null
+add_ip "" "" > /dev/null
+add_ip 1.2 "" > /dev/null
+check "an IPv6 address is ignored too, back to the list" "302 $BASE/IPBlocker.aspx" "$(add_ip 2001:db8::1 "")"
 browse $BASE/IPBlocker.aspx > /dev/null
 i=$(item 8.8.8.8)
 check "8.8.8.8: country, redirect, attempts, a time" "US http://example.org/eight 0 1" \
     "$(field $i TextBox6) $(field $i TextBox3) $(field $i TextBox4) $(field $i TextBox2 | grep -c .)"
 check "10.1.2.3: country" RESERVED "$(field $(item 10.1.2.3) TextBox6)"
-check "text that is no address adds no row" 3 "$(listed)"
+check "5.249.170.1, in no country's range: listed, no country" "1 " "$(item 5.249.170.1 | wc -l) $(field "$(item 5.249.170.1)" TextBox6)"
+check "text that is no dotted IPv4 address adds no row" 4 "$(listed)"
 postback IPBlocker.aspx "DataList1\$$(item 1.1.1.1)\$ImageButton1" > /dev/null
 browse $BASE/IPBlocker.aspx > /dev/null
-check "delete removes that row and no other" "2 1 1" "$(listed) $(item 8.8.8.8 | wc -l) $(item 10.1.2.3 | wc -l)"
+check "delete removes that row and no other" "3 1 1" "$(listed) $(item 8.8.8.8 | wc -l) $(item 10.1.2.3 | wc -l)"
 
 echo "# BOT Blocker"
 check "not signed in, BOTBlocker.aspx sends to Default.aspx" "$HOME_PAGE" "$(visit 127.0.0.1 $BASE/BOTBlocker.aspx)"
@@ -102,28 +106,35 @@ check "its last visit shows" 1 "$(field $(item BadBot) TextBox2 | grep -c .)"
 postback BOTBlocker.aspx "DataList1\$$(item EvilBot)\$ImageButton1" > /dev/null
 browse $BASE/BOTBlocker.aspx > /dev/null
 check "delete removes that bot and no other" "1 1" "$(listed) $(item BadBot | wc -l)"
+add_bot "" ""
+check "a bot saved with no name blocks no one" 200 "$(visit 192.0.2.9 $BASE/Default.aspx)"
 
 echo "# the firewall"
 sqlite3 $DB "DELETE FROM IPBlocker"
-check "an ordinary request gets 200" 200 "$(visit 203.0.113.99 $BASE/Default.aspx)"
+check "an ordinary request gets 200, over IPv6 too" "200 200" "$(visit 203.0.113.99 $BASE/Default.aspx) $(visit ::1 $BASE/Default.aspx)"
+check "no database connection stays open after a request" 0 \
+    "$(visit 203.0.113.99 $BASE/Default.aspx > /dev/null; ls -l /proc/$(cat $T/mono.pid)/fd | grep -c 'Firewall.mdb$')"
 check "a keyword in the query string gets 403" 403 "$(visit 203.0.113.10 "$BASE/Default.aspx?id=1;drop%20table%20x")"
-check "its address is recorded with its country" "AU|1" "$(blocked 203.0.113.10)"
+check "its address is recorded with its country" "AU|0" "$(blocked 203.0.113.10)"
 check "and stays blocked" 403 "$(visit 203.0.113.10 $BASE/Default.aspx)"
-check "a keyword in a form field gets 403" 403 "$(visit 203.0.113.11 -d 'q=1 UNION SELECT 2' $BASE/Default.aspx)"
+check "a keyword in a form field gets 403" 403 "$(visit 203.0.113.1 -d 'q=1 UNION SELECT 2' $BASE/Default.aspx)"
 check "a keyword in a cookie gets 403" 403 "$(visit 203.0.113.12 -b 'c=xp_cmdshell' $BASE/Default.aspx)"
-check "both are recorded" "AU|1 AU|1" "$(blocked 203.0.113.11) $(blocked 203.0.113.12)"
+check "both are recorded" "AU|0 AU|0" "$(blocked 203.0.113.1) $(blocked 203.0.113.12)"
+check "so are IPv6 and addresses in no country's range" "403 403 RESERVED|0 |0" \
+    "$(visit 2001:db8::1 "$BASE/Default.aspx?a=;") $(visit 5.249.170.1 "$BASE/Default.aspx?a=;") $(blocked 2001:db8::1) $(blocked 5.249.170.1)"
 
 echo "# blocked addresses"
 sqlite3 $DB "DELETE FROM IPBlocker; INSERT INTO IPBlocker (IPAdresa, Redirekcija, BrojPokusaja) VALUES
-    ('192.0.2.1', '', 0), ('192.0.2.2', 'http://example.org/away', 0)"
+    ('192.0.2.1', '', 0), ('192.0.2.2', 'http://example.org/away', 0), ('192.0.2.30', '', 0)"
 visit 192.0.2.1 $BASE/Default.aspx > /dev/null
 check "a listed address gets 403" 403 "$(visit 192.0.2.1 $BASE/Default.aspx)"
 check "one with a redirect gets 301 there" "301 http://example.org/away" "$(visit 192.0.2.2 $BASE/Default.aspx)"
-check "each visit counts one access attempt" "2 1" "$(sqlite3 $DB "SELECT group_concat(BrojPokusaja, ' ') FROM IPBlocker")"
+check "a longer listed address lets a shorter one through" 200 "$(visit 192.0.2.3 $BASE/Default.aspx)"
+check "each visit counts one access attempt" "2 1 0" "$(sqlite3 $DB "SELECT group_concat(BrojPokusaja, ' ') FROM IPBlocker")"
 
 echo "# blocked ranges"
 sqlite3 $DB "DELETE FROM IPBlocker; INSERT INTO IPBlocker (IPAdresa, Redirekcija, BrojPokusaja) VALUES
-    ('192.0.0.0', '', 0), ('198.51.0.0', '', 0), ('203.0.113.0', '', 0)"
+    ('2001:db8::1', '', 0), ('192.0.0.0', '', 0), ('198.51.0.0', '', 0), ('203.0.113.0', '', 0)"
 check "a.0.0.0 blocks inside" 403 "$(visit 192.0.2.20 $BASE/Default.aspx)"
 check "a.b.0.0 blocks inside" 403 "$(visit 198.51.100.20 $BASE/Default.aspx)"
 check "a.b.c.0 blocks inside" 403 "$(visit 203.0.113.20 $BASE/Default.aspx)"

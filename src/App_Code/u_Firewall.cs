@@ -34,14 +34,15 @@ public class Firewall
             CheckInput(HttpContext.Current.Request.Cookies[key].Value);
         }
         IPAddr = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
-        if (IPAddr == null) { IPAddr = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"]; }
+        if (IPAddr == null || !HttpContext.Current.Request.IsLocal) { IPAddr = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"]; }
 
         if (IPAddr != null && IPAddr.Length != 0)
         {
             string[] Validate = IPAddr.Split('.');
-            string IPClass1 = string.Format(@"^{0}\.{1}\.{2}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Validate[0], Validate[1], Validate[2]);
-            string IPClass2 = string.Format(@"^{0}\.{1}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Validate[0], Validate[1]);
-            string IPClass3 = string.Format(@"^{0}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Validate[0]);
+            if (Validate.Length < 3) { Validate = new string[] { IPAddr, "", "" }; }  // IPv6 and the like: the class patterns then match no row
+            string IPClass1 = string.Format(@"^{0}\.{1}\.{2}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]), Regex.Escape(Validate[1]), Regex.Escape(Validate[2]));
+            string IPClass2 = string.Format(@"^{0}\.{1}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]), Regex.Escape(Validate[1]));
+            string IPClass3 = string.Format(@"^{0}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]));
             Regex regexClassA = new Regex(IPClass1);
             Regex regexClassB = new Regex(IPClass2);
             Regex regexClassC = new Regex(IPClass3);
@@ -54,11 +55,13 @@ public class Firewall
                 comm.Connection = conn;
                 conn.Open();
                 da.Fill(ds);
+                conn.Close();
+                conn.Dispose();
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
                     string adrese = row["IPAdresa"].ToString();
                     string redirect = row["Redirekcija"].ToString();
-                    if (adrese.Contains(IPAddr))
+                    if (adrese == IPAddr)
                     {
                         if (redirect != "")
                         {
@@ -76,6 +79,7 @@ public class Firewall
                         }
                         break;
                     }
+                    else if (adrese.Split('.').Length < 4) { }  // not a dotted IPv4 row (an IPv6 address): only the exact match applies
                     else if (row["IPAdresa"].ToString().Split('.')[1] == "0" && row["IPAdresa"].ToString().Split('.')[2] == "0" && row["IPAdresa"].ToString().Split('.')[3] == "0")
                     {
                         if (regexClassC.IsMatch(row["IPAdresa"].ToString()))
@@ -154,11 +158,13 @@ public class Firewall
                     comm.Connection = conn;
                     conn.Open();
                     da.Fill(ds);
+                    conn.Close();
+                    conn.Dispose();
                     foreach (DataRow row in ds.Tables[0].Rows)
                     {
                         string BotNames = row["ImeBota"].ToString();
                         string redirect = row["Redirekcija"].ToString();
-                        if (UserAgents.Contains(BotNames))
+                        if (BotNames != "" && UserAgents.Contains(BotNames))
                         {
                             try
                             {
@@ -187,8 +193,6 @@ public class Firewall
                             break;
                         }
                     }
-                    conn.Close();
-                    conn.Dispose();
                 }
                 catch { }
             }
@@ -221,13 +225,15 @@ public class Firewall
             comm.Connection = conn;
             conn.Open();
             da.Fill(ds);
+            conn.Close();
+            conn.Dispose();
             foreach (DataRow row in ds.Tables[0].Rows)
             {
                 string Keywords = row["SQLKomanda"].ToString();
                 if (parameter.IndexOf(Keywords, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     IPAddr = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
-                    if (IPAddr == null) { IPAddr = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"]; }
+                    if (IPAddr == null || !HttpContext.Current.Request.IsLocal) { IPAddr = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"]; }
                     if (IPAddr != null && IPAddr.Length != 0)
                     {
                         PronadjiZemlju(IPAddr);
@@ -243,7 +249,7 @@ public class Firewall
                             foreach (DataRow row2 in ds2.Tables[0].Rows)
                             {
                                 string adrese2 = row2["IPAdresa"].ToString();
-                                if (adrese2.Contains(IPAddr))
+                                if (adrese2 == IPAddr)
                                 {
                                     Provera = "true";
                                     break;
@@ -266,7 +272,6 @@ public class Firewall
                                     comm3.ExecuteNonQuery();
                                     conn3.Close();
                                     conn3.Dispose();
-                                    break;
                                 }
                                 catch { }
                             }
@@ -280,8 +285,6 @@ public class Firewall
                     HttpContext.Current.Response.End();
                 }
             }
-            conn.Close();
-            conn.Dispose();
         }
         catch { }
     }
@@ -293,7 +296,7 @@ public class Firewall
         int i;
         double Num = 0;
 
-        if (Address != "")
+        if (Address != "" && Address.Split('.').Length == 4)
         {
             string[] Address_Array = Address.Split('.');
             for (i = Address_Array.Length - 1; i >= 0; i--)
@@ -335,7 +338,7 @@ public class Firewall
                 }
             }
         }
-        else
+        else if (ds.Tables["COUNTRY_NAME"].Rows.Count == 1)
         {
             Zemlja = ds.Tables["COUNTRY_NAME"].Rows[0]["Country"].ToString();
         }

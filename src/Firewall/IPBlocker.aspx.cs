@@ -8,6 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using System.Net;
+using System.Net.Sockets;
 
 public partial class Firewall_IPBlocker : System.Web.UI.Page
 {
@@ -75,7 +76,8 @@ public partial class Firewall_IPBlocker : System.Web.UI.Page
 
         string redir = TextBox5.Text;
 
-        if (myAddress != null)
+        // only a dotted IPv4 address, as the country lookup and the firewall read it
+        if (myAddress != null && myAddress.AddressFamily == AddressFamily.InterNetwork && myAddress.ToString() == temp)
         {
             PronadjiZemlju();
 
@@ -193,7 +195,7 @@ public partial class Firewall_IPBlocker : System.Web.UI.Page
 		}
 
 
-		else {
+		else if (myDataSet.Tables["COUNTRY_NAME"].Rows.Count == 1) {
 			Zemlja = myDataSet.Tables["COUNTRY_NAME"].Rows[0]["Country"].ToString();
 		}
 
