@@ -40,12 +40,12 @@ public class Firewall
         {
             string[] Validate = IPAddr.Split('.');
             if (Validate.Length < 3) { Validate = new string[] { IPAddr, "", "" }; }  // IPv6 and the like: the class patterns then match no row
-            string IPClass1 = string.Format(@"^{0}\.{1}\.{2}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]), Regex.Escape(Validate[1]), Regex.Escape(Validate[2]));
-            string IPClass2 = string.Format(@"^{0}\.{1}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]), Regex.Escape(Validate[1]));
-            string IPClass3 = string.Format(@"^{0}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]));
-            Regex regexClassA = new Regex(IPClass1);
-            Regex regexClassB = new Regex(IPClass2);
-            Regex regexClassC = new Regex(IPClass3);
+            string IPClassC = string.Format(@"^{0}\.{1}\.{2}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]), Regex.Escape(Validate[1]), Regex.Escape(Validate[2]));
+            string IPClassB = string.Format(@"^{0}\.{1}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]), Regex.Escape(Validate[1]));
+            string IPClassA = string.Format(@"^{0}\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))\.([0-9]|[1-9][0-9]|1([0-9][0-9])|2([0-4][0-9]|5[0-5]))$", Regex.Escape(Validate[0]));
+            Regex regexClassC = new Regex(IPClassC);
+            Regex regexClassB = new Regex(IPClassB);
+            Regex regexClassA = new Regex(IPClassA);
             try
             {
                 OleDbConnection conn = new OleDbConnection(ConnStr);
@@ -59,9 +59,9 @@ public class Firewall
                 conn.Dispose();
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    string adrese = row["IPAdresa"].ToString();
+                    string adresa = row["IPAdresa"].ToString();
                     string redirect = row["Redirekcija"].ToString();
-                    if (adrese == IPAddr)
+                    if (adresa == IPAddr)
                     {
                         if (redirect != "")
                         {
@@ -79,10 +79,10 @@ public class Firewall
                         }
                         break;
                     }
-                    else if (adrese.Split('.').Length < 4) { }  // not a dotted IPv4 row (an IPv6 address): only the exact match applies
+                    else if (adresa.Split('.').Length < 4) { }  // not a dotted IPv4 row (an IPv6 address): only the exact match applies
                     else if (row["IPAdresa"].ToString().Split('.')[1] == "0" && row["IPAdresa"].ToString().Split('.')[2] == "0" && row["IPAdresa"].ToString().Split('.')[3] == "0")
                     {
-                        if (regexClassC.IsMatch(row["IPAdresa"].ToString()))
+                        if (regexClassA.IsMatch(row["IPAdresa"].ToString()))
                         {
                             if (redirect != "")
                             {
@@ -124,7 +124,7 @@ public class Firewall
                     }
                     else if (row["IPAdresa"].ToString().Split('.')[3] == "0")
                     {
-                        if (regexClassA.IsMatch(row["IPAdresa"].ToString()))
+                        if (regexClassC.IsMatch(row["IPAdresa"].ToString()))
                         {
                             if (redirect != "")
                             {
@@ -146,8 +146,8 @@ public class Firewall
                 }
             }
             catch { }
-            string UserAgents = HttpContext.Current.Request.ServerVariables["HTTP_USER_AGENT"];
-            if (UserAgents != "")
+            string UserAgent = HttpContext.Current.Request.ServerVariables["HTTP_USER_AGENT"];
+            if (UserAgent != "")
             {
                 try
                 {
@@ -162,16 +162,16 @@ public class Firewall
                     conn.Dispose();
                     foreach (DataRow row in ds.Tables[0].Rows)
                     {
-                        string BotNames = row["ImeBota"].ToString();
+                        string BotName = row["ImeBota"].ToString();
                         string redirect = row["Redirekcija"].ToString();
-                        if (BotNames != "" && UserAgents.Contains(BotNames))
+                        if (BotName != "" && UserAgent.Contains(BotName))
                         {
                             try
                             {
                                 OleDbConnection conn2 = new OleDbConnection(ConnStr);
                                 OleDbCommand comm2 = new OleDbCommand("UPDATE BOTBlocker SET Vreme = ? WHERE ImeBota = ?", conn2);
                                 comm2.Parameters.AddWithValue("?", DateTime.Now.ToString());
-                                comm2.Parameters.AddWithValue("?", BotNames);
+                                comm2.Parameters.AddWithValue("?", BotName);
                                 conn2.Open();
                                 comm2.ExecuteNonQuery();
                                 conn2.Close();
@@ -229,8 +229,8 @@ public class Firewall
             conn.Dispose();
             foreach (DataRow row in ds.Tables[0].Rows)
             {
-                string Keywords = row["SQLKomanda"].ToString();
-                if (parameter.IndexOf(Keywords, StringComparison.OrdinalIgnoreCase) >= 0)
+                string Keyword = row["SQLKomanda"].ToString();
+                if (parameter.IndexOf(Keyword, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     IPAddr = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
                     if (IPAddr == null || !HttpContext.Current.Request.IsLocal) { IPAddr = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"]; }
@@ -248,8 +248,8 @@ public class Firewall
                             da2.Fill(ds2, "IPBlocker");
                             foreach (DataRow row2 in ds2.Tables[0].Rows)
                             {
-                                string adrese2 = row2["IPAdresa"].ToString();
-                                if (adrese2 == IPAddr)
+                                string adresa2 = row2["IPAdresa"].ToString();
+                                if (adresa2 == IPAddr)
                                 {
                                     Provera = "true";
                                     break;
