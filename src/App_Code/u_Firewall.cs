@@ -27,7 +27,7 @@ public class Firewall
         }
         foreach (string key in HttpContext.Current.Request.Form)
         {
-            CheckInput((HttpContext.Current.Request.Form)[key]);
+            CheckInput(HttpContext.Current.Request.Form[key]);
         }
         foreach (string key in HttpContext.Current.Request.Cookies)
         {
@@ -291,14 +291,12 @@ public class Firewall
 
     void PronadjiZemlju(string IPAdresa)
     {
-        string Address = IPAdresa;
-
         int i;
         double Num = 0;
 
-        if (Address != "" && Address.Split('.').Length == 4)
+        if (IPAdresa != "" && IPAdresa.Split('.').Length == 4)
         {
-            string[] Address_Array = Address.Split('.');
+            string[] Address_Array = IPAdresa.Split('.');
             for (i = Address_Array.Length - 1; i >= 0; i--)
             {
                 Num += (int.Parse(Address_Array[i]) % 256) * System.Math.Pow(256, 3 - i);
