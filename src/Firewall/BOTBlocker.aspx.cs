@@ -51,10 +51,10 @@ public partial class Firewall_BOTBlocker : System.Web.UI.Page
             try
             {
                 DataList1.SelectedIndex = e.Item.ItemIndex;
-                string LinkType = ((TextBox)(e.Item).FindControl("TextBox1")).Text;
+                string BotName = ((TextBox)e.Item.FindControl("TextBox1")).Text;
                 OleDbConnection conn = new OleDbConnection(ConnStr);
                 OleDbCommand cmd = new OleDbCommand("DELETE FROM BOTBlocker WHERE ImeBota = ?", conn);
-                cmd.Parameters.AddWithValue("ImeBota", LinkType);
+                cmd.Parameters.AddWithValue("ImeBota", BotName);
                 conn.Open();
                 cmd.ExecuteNonQuery();
                 conn.Close();
@@ -67,7 +67,7 @@ public partial class Firewall_BOTBlocker : System.Web.UI.Page
     }
     protected void ImageButton3_Click(object sender, ImageClickEventArgs e)
     {
-        string BottName = TextBox1.Text;
+        string BotName = TextBox1.Text;
         string Redirekcija = TextBox4.Text;
 
         try
@@ -81,7 +81,7 @@ public partial class Firewall_BOTBlocker : System.Web.UI.Page
             using (OleDbCommand cmd = new OleDbCommand(query, conn))
             {
                 cmd.CommandType = CommandType.Text;
-                cmd.Parameters.AddWithValue("ImeBota", BottName);
+                cmd.Parameters.AddWithValue("ImeBota", BotName);
                 cmd.Parameters.AddWithValue("Redirekcija", Redirekcija);
 
                 // Open the connection and execute the insert command.

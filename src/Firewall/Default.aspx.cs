@@ -119,16 +119,16 @@ public partial class _Default : System.Web.UI.Page
 
 
 
-            OleDbDataAdapter objCmd = new
+            OleDbDataAdapter objAdapter = new
 
                  OleDbDataAdapter(SqlString, objConn);
 
-            objCmd.SelectCommand.Parameters.AddWithValue("KorisnickoIme", uname);
-            objCmd.SelectCommand.Parameters.AddWithValue("Sifra", password);
+            objAdapter.SelectCommand.Parameters.AddWithValue("KorisnickoIme", uname);
+            objAdapter.SelectCommand.Parameters.AddWithValue("Sifra", password);
 
 
 
-            objCmd.Fill(ds);
+            objAdapter.Fill(ds);
 
 
 

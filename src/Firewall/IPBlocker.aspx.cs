@@ -67,17 +67,17 @@ public partial class Firewall_IPBlocker : System.Web.UI.Page
 
     protected void ImageButton3_Click(object sender, ImageClickEventArgs e)
     {
-        string temp = TextBox1.Text;
+        string adresa = TextBox1.Text;
         string vreme = DateTime.Now.ToString();
         int pokusaja = 0;
         
         IPAddress myAddress;
-        IPAddress.TryParse(temp, out myAddress);
+        IPAddress.TryParse(adresa, out myAddress);
 
         string redir = TextBox5.Text;
 
         // only a dotted IPv4 address, as the country lookup and the firewall read it
-        if (myAddress != null && myAddress.AddressFamily == AddressFamily.InterNetwork && myAddress.ToString() == temp)
+        if (myAddress != null && myAddress.AddressFamily == AddressFamily.InterNetwork && myAddress.ToString() == adresa)
         {
             PronadjiZemlju();
 
@@ -90,7 +90,7 @@ public partial class Firewall_IPBlocker : System.Web.UI.Page
                 using (var cmd = new OleDbCommand(sql, con))
                 {
                     cmd.CommandType = CommandType.Text;
-                    cmd.Parameters.AddWithValue("IPAdresa", temp);
+                    cmd.Parameters.AddWithValue("IPAdresa", adresa);
                     cmd.Parameters.AddWithValue("Vreme", vreme);
                     cmd.Parameters.AddWithValue("Zemlja", Zemlja);
                     cmd.Parameters.AddWithValue("Redirekcija", redir);
@@ -119,19 +119,19 @@ public partial class Firewall_IPBlocker : System.Web.UI.Page
             try
             {
                 DataList1.SelectedIndex = e.Item.ItemIndex;
-                string konfigID = ((TextBox)e.Item.FindControl("TextBox1")).Text;
+                string adresa = ((TextBox)e.Item.FindControl("TextBox1")).Text;
 
-                OleDbConnection cnnSOF;
-                OleDbCommand cmdSOF;
-                cnnSOF = new OleDbConnection(ConnStr);
+                OleDbConnection myConnection;
+                OleDbCommand myCommand;
+                myConnection = new OleDbConnection(ConnStr);
 
-                cmdSOF = new OleDbCommand("DELETE FROM IPBlocker WHERE IPAdresa = ?", cnnSOF);
-                cmdSOF.Parameters.AddWithValue("IPAdresa", konfigID);
+                myCommand = new OleDbCommand("DELETE FROM IPBlocker WHERE IPAdresa = ?", myConnection);
+                myCommand.Parameters.AddWithValue("IPAdresa", adresa);
 
-                cnnSOF.Open();
-                cmdSOF.ExecuteNonQuery();
-                cnnSOF.Close();
-                cnnSOF.Dispose();
+                myConnection.Open();
+                myCommand.ExecuteNonQuery();
+                myConnection.Close();
+                myConnection.Dispose();
 
             }
 
