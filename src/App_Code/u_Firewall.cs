@@ -294,7 +294,7 @@ public class Firewall
         int i;
         double Num = 0;
 
-        if (IPAdresa != "" && IPAdresa.Split('.').Length == 4)
+        if (IPAdresa.Split('.').Length == 4)
         {
             string[] Address_Array = IPAdresa.Split('.');
             for (i = Address_Array.Length - 1; i >= 0; i--)
